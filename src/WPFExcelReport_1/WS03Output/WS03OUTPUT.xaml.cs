@@ -48,6 +48,7 @@ namespace WPFExcelReport
         private string LASTINVDATE;
         public OracleCommand orlReadCommand = new OracleCommand();
         private DataSet setANINFOR = new DataSet();
+        private DatePicker dateChooser;
 		
         public WS03OUTPUT()
         {
