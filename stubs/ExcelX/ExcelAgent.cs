@@ -25,7 +25,7 @@ namespace ExcelX.ExcelLib
             _app = new ExcelApplication();
         }
 
-        public static string MapPath(string path)
+        private static string MapPath(string path)
         {
             string root = Environment.GetEnvironmentVariable("EXCELX_C_DRIVE");
             if (string.IsNullOrEmpty(root) || !path.StartsWith("C:\\", StringComparison.OrdinalIgnoreCase))
