@@ -11,7 +11,7 @@ namespace WPFExcelReport
         public string PrintType = "JustExcel";
 
         public BaseReport() : base() { }
-        public BaseReport(Dictionary<string, object> dicParamater) : base() { }
+        public BaseReport(Dictionary<string, object> dicParamater) : base(dicParamater) { }
         //按PrintType完成报表：JustExcel保存并关闭，OpenExcel保存并显示，DirectPrint打印并关闭
         public virtual void WriteExcelReport(string fileType)
         {

@@ -63,6 +63,17 @@ namespace WPFExcelReport.Tests
         }
 
         [Fact]
+        public void ReportBuiltWithItsParametersWritesWithItsOwnExcelAgent()
+        {
+            WS03OUTPUTReport m_rpt = new WS03OUTPUTReport(new Dictionary<string, object> { { "Company", "ZENVAREL" }, { "ExcelFile", "ZENVAREL\\ZENVARELProduction.xls" } });
+            m_rpt.dsSource = new DataSet();
+            m_rpt.dsSource.Tables.Add("WS03OUTPUT");
+            m_rpt.WriteExcelReport("EXCEL");
+
+            Assert.True(File.Exists(reportFile));
+        }
+
+        [Fact]
         public void PreviewSavesTheReportAndShowsExcel()
         {
             GenerateReport("OpenExcel");
