@@ -12,6 +12,7 @@ namespace WPFExcelReport.Tests
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "ws03output-tests", Guid.NewGuid().ToString("N"));
         private readonly string reportFile;
+        private readonly Dictionary<string, object> dicParamater = new Dictionary<string, object> { { "Company", "ZENVAREL" }, { "ExcelFile", "ZENVAREL\\ZENVARELProduction.xls" } };
         private readonly WS03OUTPUTData m_DataX;
 
         public ReportTests()
@@ -23,7 +24,7 @@ namespace WPFExcelReport.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(template));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Report", "ZENVAREL", "ZENVARELProduction.xls"), template);
             reportFile = Path.Combine(root, "intex.w", "Report", "ZENVAREL", "Production", "完缸织缩表" + DateTime.Now.ToString("yyyyMMdd") + ".xls");
-            m_DataX = new WS03OUTPUTData(new Dictionary<string, object> { { "Company", "ZENVAREL" }, { "ExcelFile", "ZENVAREL\\ZENVARELProduction.xls" } });
+            m_DataX = new WS03OUTPUTData(dicParamater);
         }
 
         // As GenerateReport joins it, on a query's result.
@@ -39,7 +40,7 @@ namespace WPFExcelReport.Tests
             tb.Rows.Add("东方织造", "平纹", "高档", "A3001-BLK-01", 800m, 780m, 2.5m, 0m);
 
             m_DataX.exAgent._app.Visible = false;
-            WS03OUTPUTReport m_rpt = new WS03OUTPUTReport(new Dictionary<string, object> { { "Company", "ZENVAREL" }, { "ExcelFile", "ZENVAREL\\ZENVARELProduction.xls" } });
+            WS03OUTPUTReport m_rpt = new WS03OUTPUTReport(dicParamater);
             m_rpt.dsSource = setUI;
             m_rpt.PrintType = PrintType;
             m_rpt.exAgent = m_DataX.exAgent;
@@ -65,7 +66,7 @@ namespace WPFExcelReport.Tests
         [Fact]
         public void ReportBuiltWithItsParametersWritesWithItsOwnExcelAgent()
         {
-            WS03OUTPUTReport m_rpt = new WS03OUTPUTReport(new Dictionary<string, object> { { "Company", "ZENVAREL" }, { "ExcelFile", "ZENVAREL\\ZENVARELProduction.xls" } });
+            WS03OUTPUTReport m_rpt = new WS03OUTPUTReport(dicParamater);
             m_rpt.dsSource = new DataSet();
             m_rpt.dsSource.Tables.Add("WS03OUTPUT");
             m_rpt.WriteExcelReport("EXCEL");
