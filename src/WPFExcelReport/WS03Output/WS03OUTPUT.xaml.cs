@@ -99,17 +99,17 @@ namespace WPFExcelReport
 
 				//-------------------------------------------------------------------------
 				//获取起始日期信息
-				string BYEAR = txtBYEAR.Text.ToString();
-				string BMONTH = m_Data.Right("00" + txtBMONTH.Text.ToString(), 2);
-				string BDAY = m_Data.Right("00" + txtBDAY.Text.ToString(), 2);
+				string BYEAR = txtBYEAR.Text;
+				string BMONTH = m_Data.Right("00" + txtBMONTH.Text, 2);
+				string BDAY = m_Data.Right("00" + txtBDAY.Text, 2);
 				//-------------------------------------------------------------------------
 				//获取截止日期信息
-				string EYEAR = txtEYEAR.Text.ToString();
-				string EMONTH = m_Data.Right("00" + txtEMONTH.Text.ToString(), 2);
-				string EDAY = m_Data.Right("00" + txtEDAY.Text.ToString(), 2);
+				string EYEAR = txtEYEAR.Text;
+				string EMONTH = m_Data.Right("00" + txtEMONTH.Text, 2);
+				string EDAY = m_Data.Right("00" + txtEDAY.Text, 2);
 
-				string wbsrtdate = BYEAR + m_Data.Right("00" + BMONTH, 2) + m_Data.Right("00" + BDAY.ToString(), 2);
-				string wbentdate = EYEAR + m_Data.Right("00" + EMONTH, 2) + m_Data.Right("00" + EDAY.ToString(), 2);
+				string wbsrtdate = BYEAR + m_Data.Right("00" + BMONTH, 2) + m_Data.Right("00" + BDAY, 2);
+				string wbentdate = EYEAR + m_Data.Right("00" + EMONTH, 2) + m_Data.Right("00" + EDAY, 2);
 
 				dwUI["WBSRTDATE"] = wbsrtdate;
 				dwUI["WBENTDATE"] = wbentdate;
@@ -171,8 +171,7 @@ namespace WPFExcelReport
         {
             try
             {
-                string PrintType = "JustExcel";
-                GenerateReport(PrintType);
+                GenerateReport("JustExcel");
                 return;
 
             }
@@ -183,13 +182,11 @@ namespace WPFExcelReport
         }
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
-            string PrintType = "DirectPrint";
-            GenerateReport(PrintType);
+            GenerateReport("DirectPrint");
         }
         private void btnPrintPreview_Click(object sender, RoutedEventArgs e)
         {
-            string PrintType = "OpenExcel";
-            GenerateReport(PrintType);
+            GenerateReport("OpenExcel");
         }
         public void GenerateReport(string PrintType)
         {
