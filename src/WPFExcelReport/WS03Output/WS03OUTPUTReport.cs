@@ -26,13 +26,13 @@ namespace WPFExcelReport
             strExcelFile = "ZENVAREL\\ZENVARELProduction.xls";
             columns.Add("ARTICLE");
         }
-        public void FillInExcelData(ArrayList columns, DataSet setSoruce, int xStart = 2, int yStart = 1)
+        public void FillInExcelData(ArrayList columns, DataSet setSource, int xStart = 2, int yStart = 1)
         {
             try
             {
                 int nextRow = xStart; //目标行
                 int nextCol = yStart; //目标列
-                DataTable tbSource = setSoruce.Tables["WS03OUTPUT"];
+                DataTable tbSource = setSource.Tables["WS03OUTPUT"];
                 exAgent.DataTableToExcel(tbSource,  3,  1);
             }
             catch (Exception ex)
